@@ -31,6 +31,7 @@ public class GameManager : MonoBehaviour
 
         // Runs in Awake, so ui must be assigned in the inspector.
         ui.SetLives(lives);
+        ui.SetLevel(SceneManager.GetActiveScene().buildIndex);
     }
 
     private void Start()

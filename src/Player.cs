@@ -125,8 +125,7 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets stats and forces human form; speedMultiplier is not reset here, so a wolf that
-    /// respawns keeps wolf speed.
+    /// Resets stats and forces human form at human speed.
     /// </summary>
     public void Respawn(Vector2 spawnPoint)
     {
@@ -135,6 +134,7 @@ public class Player : MonoBehaviour
         mana = maxMana;
         // Set form back to human
         _form = PlayerForm.Human;
+        movement.speedMultiplier = 1.0f;
         // 0 matches PlayerForm.Human cast to int, as ShapeShift sets it.
         _animator.SetInteger("Form", 0);
         _animator.SetTrigger("Reset");
