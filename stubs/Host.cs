@@ -108,7 +108,7 @@ namespace UnityEngine
         {
             if (index < 0 || index >= scenes.Count)
             {
-                Debug.LogError("Scene " + index + " couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
             _pendingScene = index;

@@ -231,6 +231,9 @@ public class GameTests
         Hold("Horizontal", 1f, 150);
         Assert.Equal(90f, player.health);
         Assert.Equal(0.9f, ui.healthBar.localScale.x, 3);
+        Run(300);
+        Assert.Equal(100f, player.mana);
+        Assert.Equal(1f, ui.manaBar.localScale.x);
     }
 
     [Fact]
