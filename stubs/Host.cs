@@ -78,7 +78,7 @@ namespace UnityEngine
             frame++;
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
             {
-                if (Active(b) && !b.started)
+                if (Active(b))
                 {
                     b.started = true;
                     if (b.Send("Start") is IEnumerator routine)
@@ -92,11 +92,8 @@ namespace UnityEngine
             Send("Update");
             foreach (Coroutine c in _coroutines.ToList())
             {
-                if (!Active(c.owner))
-                {
-                    _coroutines.Remove(c);
-                }
-                else if (_coroutines.Contains(c) && frame > c.frame && Time.time >= c.until && !Step(c))
+                // Contains: one ended by an earlier one's step is gone from the list.
+                if (_coroutines.Contains(c) && frame > c.frame && Time.time >= c.until && !Step(c))
                 {
                     _coroutines.Remove(c);
                 }
