@@ -11,7 +11,7 @@ public class Boss : MonoBehaviour
     public ParticleSystem stompEffect;
 
     public float health = 100f;
-    public float maxHealth = 10f;
+    public float maxHealth = 100f;
     public float deathTime;
     /// <summary>
     /// Durations in seconds, given as a frame count at 30 fps, so 35/30 is about 1.17 seconds.
@@ -56,16 +56,21 @@ public class Boss : MonoBehaviour
 
     public void DamageBoss(int amount)
     {
-        // Health is not clamped, so it can go below zero; the health bar scale would then go
-        // negative.
-        health -= amount;
+        // A boss at zero is already dying, so later hits are ignored and KillBoss runs once.
+        if (health <= 0f)
+        {
+            return;
+        }
+
+        // Clamped at zero, so the health bar scale never goes negative.
+        health = Mathf.Max(health - amount, 0f);
 
         UpdateHealthBar();
 
         if (health <= 0f)
         {
-            // Each hit that lands at or below zero starts another KillBoss, so a death effect can
-            // spawn more than once.
+            // An attack under way ends with the boss, so it neither lands nor unfreezes movement.
+            StopAllCoroutines();
             StartCoroutine(KillBoss());
         }
     }
@@ -82,19 +87,22 @@ public class Boss : MonoBehaviour
         }
 
         // Movement stays frozen during the death animation, then the object is deactivated; Reset
-        // re-enables it.
+        // re-enables it, and a Reset within the death time keeps it.
         yield return new WaitForSeconds(deathTime);
 
         movement.FreezeMovement(false);
 
-        gameObject.SetActive(false);
+        if (health <= 0f)
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     public void BossAttack()
     {
         // _attackTimer is an absolute deadline, and each attack pushes it forward by that attack's
-        // animation time.
-        if (Time.time > _attackTimer)
+        // animation time. A dying boss starts no attack.
+        if (Time.time > _attackTimer && health > 0f)
         {
             // The int overload excludes its maximum, so this gives 0, 1 or 2.
             int attackType = Random.Range(0, 3);
@@ -184,6 +192,8 @@ public class Boss : MonoBehaviour
     public void Reset()
     {
         movement.Reset();
+        health = maxHealth;
+        UpdateHealthBar();
         gameObject.SetActive(true);
     }
 

@@ -49,8 +49,14 @@ public class Enemy : MonoBehaviour
 
     public void DamageEnemy(float amount)
     {
-        // Health can go negative, and each lethal hit starts another KillEnemy.
-        health -= amount;
+        // An enemy at zero is already dying, so later hits are ignored and KillEnemy runs once.
+        if (health <= 0f)
+        {
+            return;
+        }
+
+        // Clamped at zero, so the health bar scale never goes negative.
+        health = Mathf.Max(health - amount, 0f);
 
         UpdateHealthBar();
 
@@ -70,7 +76,11 @@ public class Enemy : MonoBehaviour
 
         movement.FreezeMovement(false);
         
-        gameObject.SetActive(false);
+        // A Reset within the death time has brought the enemy back, so it stays.
+        if (health <= 0f)
+        {
+            gameObject.SetActive(false);
+        }
     }
 
     /// <summary>
@@ -90,11 +100,13 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Reset moves the enemy back but does not restore health.
+    /// Reset moves the enemy back and restores its health.
     /// </summary>
     public void Reset()
     {
         movement.Reset();
+        health = maxHealth;
+        UpdateHealthBar();
         gameObject.SetActive(true);
     }
 

@@ -212,6 +212,11 @@ namespace UnityEngine
             _coroutines.RemoveAll(c => !Active(c.owner));
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            _coroutines.RemoveAll(c => c.owner == owner);
+        }
+
         private static bool Active(MonoBehaviour b)
         {
             return b.gameObject.activeInHierarchy;

@@ -233,6 +233,11 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Host.StopCoroutines(this);
+        }
+
         /// <summary>
         /// Calls the message method of that name, public or private, if the script has one.
         /// </summary>

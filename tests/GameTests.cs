@@ -262,9 +262,22 @@ public class GameTests
         Press("Fire1", 20);
         Press("Fire1", 30);
         Assert.True(enemy.health <= 0f);
-        Assert.Contains(Object.FindObjectsOfType<SelfDestruct>(), s => s.gameObject.name == "EnemyDeath(Clone)");
+        // A hit while it dies starts no second death, and the bar stops at empty.
+        enemy.DamageEnemy(4f);
+        Assert.Single(Object.FindObjectsOfType<SelfDestruct>(), s => s.gameObject.name == "EnemyDeath(Clone)");
+        Assert.Equal(0f, enemy.healthBar.localScale.x);
         Run(25);
         Assert.False(enemy.gameObject.activeSelf);
+
+        // The player's death brings it back whole, to stay even when it was still dying.
+        player.DamagePlayer(player.health);
+        Assert.True(enemy.gameObject.activeSelf);
+        Assert.Equal(10f, enemy.health);
+        Assert.Equal(1f, enemy.healthBar.localScale.x, 3);
+        enemy.DamageEnemy(10f);
+        player.DamagePlayer(player.health);
+        Run(30);
+        Assert.True(enemy.gameObject.activeSelf);
     }
 
     [Fact]
@@ -290,6 +303,8 @@ public class GameTests
         Run(250);
         Assert.InRange(sounds.played.Count - played, 3, 7);
 
+        // A long death, so an attack it could still make would show.
+        boss.deathTime = 3f;
         for (int i = 0; i < 5; i++)
         {
             Press("Fire1", 25);
@@ -298,8 +313,36 @@ public class GameTests
         string[] left = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject.name).ToArray();
         Assert.Contains("BossDeath(Clone)", left);
         Assert.Contains("Loot(Clone)", left);
+        // Dead, it takes no more hits, and no attack goes on while the player stays in its reach
+        // (at full health, so that its last bombs don't end this life).
+        player.health = player.maxHealth;
+        played = sounds.played.Count;
+        Vector2 fell = Position(boss);
+        boss.DamageBoss(4);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "Loot(Clone)");
+        Run(100);
+        Assert.Equal(played, sounds.played.Count);
+        Assert.Equal(fell, Position(boss));
         Run(50);
         Assert.False(boss.gameObject.activeSelf);
+
+        // The player's death brings it back whole, to stay even when it was still dying.
+        player.DamagePlayer(player.health);
+        Assert.True(boss.gameObject.activeSelf);
+        Assert.Equal(20f, boss.health);
+        Assert.Equal(1f, boss.healthBar.localScale.x, 3);
+        boss.DamageBoss(20);
+        player.DamagePlayer(player.health);
+        Run(160);
+        Assert.True(boss.gameObject.activeSelf);
+
+        // A boss left at its default values draws its bar as health over maxHealth.
+        GameObject prefab = new GameObject("Plain Boss");
+        prefab.SetActive(false);
+        prefab.AddComponent<Boss>().healthBar = new GameObject("Bar").transform;
+        Boss plain = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity).GetComponent<Boss>();
+        plain.DamageBoss(50);
+        Assert.Equal(0.5f, plain.healthBar.localScale.x, 3);
     }
 
     [Fact]
