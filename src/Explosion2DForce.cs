@@ -43,8 +43,8 @@ public class Explosion2DForce : MonoBehaviour
             var dir = rb.transform.position - transform.position;
 
             // Falls linearly from 1 at the centre to 0 at the edge; with radius 10, a body 5 away
-            // gets half.
-            float wearoff = 1 - (dir.magnitude / radius);
+            // gets half. A body whose centre lies past the edge gets none.
+            float wearoff = Mathf.Max(0f, 1 - (dir.magnitude / radius));
 
             if (rb.tag == "Player")
             {
@@ -64,14 +64,14 @@ public class Explosion2DForce : MonoBehaviour
     public static void AddExplosionForce(Rigidbody2D body, float explosionForce, Vector3 explosionPosition, float explosionRadius)
     {
         var dir = (body.transform.position - explosionPosition);
-        float wearoff = 1 - (dir.magnitude / explosionRadius);
+        float wearoff = Mathf.Max(0f, 1 - (dir.magnitude / explosionRadius));
         body.AddForce(dir.normalized * explosionForce * wearoff);
     }
 
     public static void AddExplosionForce(Rigidbody2D body, float explosionForce, Vector3 explosionPosition, float explosionRadius, float upliftModifier)
     {
         var dir = (body.transform.position - explosionPosition);
-        float wearoff = 1 - (dir.magnitude / explosionRadius);
+        float wearoff = Mathf.Max(0f, 1 - (dir.magnitude / explosionRadius));
         Vector3 baseForce = dir.normalized * explosionForce * wearoff;
         body.AddForce(baseForce);
 
