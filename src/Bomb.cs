@@ -49,8 +49,8 @@ public class Bomb : MonoBehaviour
         _rigidbody.velocity = initialVelocity;
         // Jitters each duration by plus or minus ten percent, so airTime 1 gives a deadline 0.9 to
         // 1.1 seconds from now.
-        _airTimer = (airTime * Random.Range((float) 0.9, (float)1.1)) + Time.time;
-        _fuseTimer = (fuseTime * Random.Range((float)0.9, (float)1.1)) + Time.time;
+        _airTimer = (airTime * Random.Range(0.9f, 1.1f)) + Time.time;
+        _fuseTimer = (fuseTime * Random.Range(0.9f, 1.1f)) + Time.time;
         _fired = true;
     }
 

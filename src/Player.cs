@@ -178,7 +178,7 @@ public class Player : MonoBehaviour
             // The spell spawns only after the cast animation time, matching the attack cooldown.
             yield return new WaitForSeconds(humanAttackTime);
             _audioSource.PlayOneShot(humanAttackSound);
-            GameObject spell = (GameObject)GameObject.Instantiate(spellPrefab, spellPosition.position, spellPosition.rotation);
+            GameObject spell = GameObject.Instantiate(spellPrefab, spellPosition.position, spellPosition.rotation);
             Projectile p = spell.GetComponent<Projectile>();
 
             float rotation;
