@@ -109,7 +109,7 @@ public class EnemyMovement : MonoBehaviour
     public void Reset()
     {
         target = null;
-        _animator.SetInteger("Facing", 0);
+        _animator.SetInteger("Facing", (int)FacingDirection.Down);
         _animator.SetBool("Running", false);
         _moveVec = Vector2.zero;
         _transform.position = _spawnPos;

@@ -135,8 +135,7 @@ public class Player : MonoBehaviour
         // Set form back to human
         _form = PlayerForm.Human;
         movement.speedMultiplier = 1.0f;
-        // 0 matches PlayerForm.Human cast to int, as ShapeShift sets it.
-        _animator.SetInteger("Form", 0);
+        _animator.SetInteger("Form", (int)PlayerForm.Human);
         _animator.SetTrigger("Reset");
 
         GameManager.Instance.ui.SetManaPercent(1.0f);

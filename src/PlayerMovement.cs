@@ -70,7 +70,7 @@ public class PlayerMovement : MonoBehaviour
                 _animator.SetInteger("Facing", dir);
 
                 // Only Left flips the sprite; Up and Down also clear the flip.
-                if(dir == 3)
+                if(dir == (int)FacingDirection.Left)
                 {
                     FaceLeft(true);
                 }
